@@ -99,10 +99,16 @@ public class AdManagerTests : IDisposable
 		return ads;
 	}
 
-	private AdManager Started (string config = Config)
+	// the configuration as cached within the hour
+	private static void Cache (string config)
 	{
 		PlayerPrefs.SetString ("BMAdconfiguration", config);
 		PlayerPrefs.SetString ("BMAdconfExpireDate", DateTime.Now.AddHours (1).ToString ());
+	}
+
+	private AdManager Started (string config = Config)
+	{
+		Cache (config);
 		AdManager ads = Wake ();
 		ads.StartAdManager ();
 		Run (2f);
@@ -201,8 +207,7 @@ public class AdManagerTests : IDisposable
 	[Fact]
 	public void Start_CreatesAdsSettlesGroupsAndShowsStartAdAfterItsDelay ()
 	{
-		PlayerPrefs.SetString ("BMAdconfiguration", Config);
-		PlayerPrefs.SetString ("BMAdconfExpireDate", DateTime.Now.AddHours (1).ToString ());
+		Cache (Config);
 		AdManager ads = Wake ();
 		List<float> openedAt = new List<float> ();
 		ads.OnAdOpened += delegate() { openedAt.Add (Time.time); };
