@@ -248,7 +248,7 @@ public class AdManagerTests : IDisposable
 
 		ads.ShowAd ("stage", true, results.Add);
 		Run (1f);
-		Assert.Equal (new[] { true }, results);
+		Assert.Equal (new[] { false, true }, results);
 		Assert.Equal (2, opened);
 		Assert.Equal (2, closed);
 		Assert.Equal (2, AdManager.TotalExposeCount);
@@ -269,13 +269,18 @@ public class AdManagerTests : IDisposable
 	public void ShowAd_VideoAdPlaysAndLoadsAgain ()
 	{
 		AdManager ads = Started ();
+		VideoAd video = (VideoAd)Order (ads, "VideoAd", 0).instance;
 		bool? result = null;
+		Application.internetReachability = NetworkReachability.NotReachable;
 		ads.ShowAd ("shop", true, delegate(bool success) { result = success; });
 		Run (1f);
 
 		Assert.True (result);
 		Assert.Equal (2, AdManager.TotalExposeCount);
-		Assert.True (((VideoAd)Order (ads, "VideoAd", 0).instance).IsAvailable ());
+		Assert.False (video.IsAvailable ()); // loading again fails offline, and is tried again 5 s later
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Run (6f);
+		Assert.True (video.IsAvailable ());
 	}
 
 	[Fact]
@@ -289,6 +294,11 @@ public class AdManagerTests : IDisposable
 		Assert.Null (Order (ads, "Banner", 2).instance);
 		Assert.Contains ("BannerView ca-app-pub-1/b2 at Bottom", log.ToString ());
 		Assert.Contains ("BannerView ca-app-pub-1/b2 Show", log.ToString ());
+
+		ads.ShowAd ("lobby", true);
+		Run (1f);
+		Assert.Contains ("BannerView ca-app-pub-1/b2 Destroy", log.ToString ());
+		Assert.Same (Order (ads, "Banner", 1).instance, ads.CurrentBanner);
 	}
 
 	[Fact]
@@ -302,7 +312,7 @@ public class AdManagerTests : IDisposable
 	}
 
 	[Fact]
-	public void ShowAd_WithoutConfigurationClosesFalseOnTheNextFrame ()
+	public void ShowAd_WithoutConfigurationOrZoneClosesFalseOnTheNextFrame ()
 	{
 		Application.internetReachability = NetworkReachability.NotReachable;
 		AdManager ads = Wake ();
@@ -311,7 +321,14 @@ public class AdManagerTests : IDisposable
 		ads.ShowAd ("stage", true, delegate(bool success) { result = success; });
 		Assert.Null (result);
 		PlayerLoop.Frame (0.1f);
+		Assert.False (result);
 
+		Cache (Config);
+		ads = Wake ();
+		ads.StartAdManager ();
+		result = null;
+		ads.ShowAd ("nothing", true, delegate(bool success) { result = success; });
+		PlayerLoop.Frame (0.1f);
 		Assert.False (result);
 	}
 
@@ -320,9 +337,11 @@ public class AdManagerTests : IDisposable
 	{
 		AdManager ads = Started (Config.Replace ("[0,0,0,0]", "[0,50]"));
 		Assert.False (ads.IsPossibleToShowAd ("stage"));
-		ads.ShowAd ("stage", true);
+		bool? result = null;
+		ads.ShowAd ("stage", true, delegate(bool success) { result = success; });
 		Run (1f);
 		Assert.Equal (1, opened);
+		Assert.False (result);
 
 		Run (50f);
 		Assert.True (ads.IsPossibleToShowAd ("stage"));
@@ -332,9 +351,11 @@ public class AdManagerTests : IDisposable
 
 		Run (100f);
 		Assert.False (ads.IsPossibleToShowAd ("stage"));
-		ads.ShowAd ("stage", true);
+		result = null;
+		ads.ShowAd ("stage", true, delegate(bool success) { result = success; });
 		Run (1f);
 		Assert.Equal (2, opened);
+		Assert.False (result);
 	}
 
 	[Fact]

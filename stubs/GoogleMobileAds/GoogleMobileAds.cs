@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads SDK: the members the ad module calls. Its events come on a later
-// engine frame with the ad as sender; a load fails unless the ad unit id is an AdMob one.
+// engine frame with the ad as sender; a load fails offline or unless the ad unit id is an AdMob one.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -63,11 +63,11 @@ namespace GoogleMobileAds.Api
 		{
 			Log ("LoadAd");
 			Later (delegate() {
-				loaded = adUnitId.StartsWith ("ca-app-pub-");
+				loaded = adUnitId.StartsWith ("ca-app-pub-") && Application.internetReachability != NetworkReachability.NotReachable;
 				if (loaded) {
 					Raise (AdLoaded);
 				} else if (AdFailedToLoad != null) {
-					AdFailedToLoad (this, new AdFailedToLoadEventArgs { Message = "Invalid ad unit id " + adUnitId });
+					AdFailedToLoad (this, new AdFailedToLoadEventArgs { Message = "No ad for " + adUnitId });
 				}
 			});
 		}

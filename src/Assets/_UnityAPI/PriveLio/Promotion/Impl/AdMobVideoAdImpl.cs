@@ -36,6 +36,7 @@ namespace PriveLio.Promotion
 		private void Load ()
 		{
 			admob = new RewardedAd (adMobId);
+			admob.AdFailedToLoad += OnAdFailedToLoad;
 			admob.AdRewarded += OnAdRewarded;
 			admob.AdClosed += OnAdClosed;
 			admob.LoadAd (new AdRequest.Builder ().Build ());
@@ -43,6 +44,11 @@ namespace PriveLio.Promotion
 
 		// callback
 
+		private void OnAdFailedToLoad (object sender, AdFailedToLoadEventArgs args)
+		{
+			Debugger.Assert (sender == admob, "sender not match");
+			TaskManager.DoSecondsAfter (Load, 5f); // 5초 뒤에 load
+		}
 		private void OnAdRewarded (object sender, EventArgs args)
 		{
 			Debugger.Assert (sender == admob, "sender not match");
